@@ -23,9 +23,7 @@ namespace EvveTor.License
         {
             string publicKey = "MFkwEwYHKoZIzj0CAQYIKoZIzj0DAQcDQgAE+ZTFgGvIimf/JAeDmi19TWP6HmuOCNlDZDVHSpoK3a3UvIepycrR55A8Se7/E6ZLJB3wIEbniUBQYSAayMQbvg==";
 
-            // The folder is resolved from the current working directory, so starting the program
-            // from another directory makes the file seem missing.
-            string current = Environment.CurrentDirectory;
+            string current = AppContext.BaseDirectory;
             string path = Path.Combine(current, "License", "License.lic");
             if (File.Exists(path))
             {
